@@ -51,8 +51,8 @@ public static class Game
                 break;
             case "wait" when int.TryParse(argument, out frames) && frames > 0:
                 break;
-            case "click" when argument != null && GameObject.Find(argument)?.GetComponent<Button>() != null:
-                clicked = GameObject.Find(argument).GetComponent<Button>();
+            case "click" when argument != null && GameObject.Find(argument)?.GetComponent<Button>() is Button button:
+                clicked = button;
                 if (sensor.fillPanel.enabled && clicked.interactable)
                 {
                     sensor.TurnButtonToGreen(clicked);
