@@ -128,10 +128,10 @@ public static class Game
         return FormattableString.Invariant($"({p.x:0.0}, {p.y:0.0}, {p.z:0.0})");
     }
 
-    // SampleScene as the Unity scene holds it: its objects, tags and inspector values.
+    // SampleScene as the Unity scene holds it: its objects, tags, layers and inspector values.
     static void SampleScene()
     {
-        GameObject ground = new GameObject("Ground");
+        GameObject ground = new GameObject("Ground") { layer = 6 };
         ground.transform.position = new Vector3(0, -1, 0);
         ground.AddComponent<Collider>().size = new Vector3(50, 1, 50);
 

@@ -136,6 +136,11 @@ public class GameTests
         Assert.InRange(at[0], -50, 50);
         Assert.InRange(at[2], -50, 50);
 
+        // Only ground on its ground layer takes a patrol point: with none, the enemy stays put.
+        Game.Load();
+        GameObject.Find("Ground").layer = 0;
+        Assert.Contains("enemy (-15.0, 1.0, 5.0)", Play("wait 600"));
+
         // Patrol points keep its height: only the way to the player's feet goes down. Its patrol may
         // have just dropped its point in the frame of E, so a new game is tried a few times.
         float height = 1;

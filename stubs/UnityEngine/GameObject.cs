@@ -10,6 +10,7 @@ namespace UnityEngine
         public static readonly List<GameObject> scene = new List<GameObject>();
         public string name;
         public string tag;
+        public int layer;
         public bool activeSelf = true;
         public Transform transform;
         public readonly List<Component> components = new List<Component>();

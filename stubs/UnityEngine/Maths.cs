@@ -62,6 +62,7 @@ namespace UnityEngine
 
     public static class Mathf
     {
+        public const float Infinity = float.PositiveInfinity;
         public static int FloorToInt(float f) => (int)System.MathF.Floor(f);
         public static float Clamp(float value, float min, float max) => System.Math.Clamp(value, min, max);
         public static float Min(float a, float b) => System.MathF.Min(a, b);

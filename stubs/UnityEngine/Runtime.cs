@@ -31,13 +31,13 @@ namespace UnityEngine
 
     public static class Physics
     {
-        // True when the ray meets the box of a Collider of the scene within maxDistance.
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance)
+        // True when the ray meets the box of a Collider on one of the layerMask's layers within maxDistance.
+        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask)
         {
             foreach (GameObject g in GameObject.scene)
             {
                 Collider box = g.GetComponent<Collider>();
-                if (box == null) continue;
+                if (box == null || (layerMask & 1 << g.layer) == 0) continue;
                 System.Numerics.Vector3 near = (System.Numerics.Vector3)(box.transform.position - box.size - origin) / direction;
                 System.Numerics.Vector3 far = (System.Numerics.Vector3)(box.transform.position + box.size - origin) / direction;
                 System.Numerics.Vector3 enter = System.Numerics.Vector3.Min(near, far), exit = System.Numerics.Vector3.Max(near, far);
