@@ -102,7 +102,7 @@ public static class Game
         AISensor sensor = GameObject.FindGameObjectWithTag("Watcher").GetComponent<AISensor>();
         string status = GameObject.Find("TimeText").GetComponent<TextMeshProUGUI>().text
             + " | " + sensor.pointText.text
-            + " | " + sensor.LookCount.text
+            + " | " + sensor.lookCountText.text
             + " | detect " + sensor.detectAtabar.fillAmount.ToString("0.00")
             + " | peek image " + Shown(sensor.pikabu.enabled)
             + " | answer sheet " + Shown(sensor.fillPanel.enabled)

@@ -27,7 +27,7 @@ public class AISensor : MonoBehaviour
     public Image detectAtabar;
     public GameObject gameOver;
     public float lookCount;
-    public TextMeshProUGUI LookCount;
+    public TextMeshProUGUI lookCountText;
     public float lookRights;
     [SerializeField] private float strength;
     private Transform playerTransform;
@@ -67,7 +67,7 @@ public class AISensor : MonoBehaviour
         gameMusic = GameObject.FindGameObjectWithTag("GameMusic").GetComponent<AudioSource>();
         detectAtabar = GameObject.FindGameObjectWithTag("Detect").GetComponent<Image>();
         gameOver = GameObject.FindGameObjectWithTag("GameOver");
-        LookCount = GameObject.FindGameObjectWithTag("LookCount").GetComponent<TextMeshProUGUI>();
+        lookCountText = GameObject.FindGameObjectWithTag("LookCount").GetComponent<TextMeshProUGUI>();
         pointText = GameObject.FindGameObjectWithTag("PointText").GetComponent<TextMeshProUGUI>();
         playerTransform = GameObject.FindGameObjectWithTag("Player").GetComponent<Transform>();
         watcherTransform = GameObject.FindGameObjectWithTag("Watcher").GetComponent<Transform>();
@@ -112,19 +112,19 @@ public class AISensor : MonoBehaviour
     
         if (lookCount == 0)
         {
-            LookCount.text = "Peek Count = " + (lookCount + 3).ToString();
+            lookCountText.text = "Peek Count = " + (lookCount + 3).ToString();
         }
         else if (lookCount == 1)
         {
-            LookCount.text = "Peek Count = " + (lookCount + 1).ToString();
+            lookCountText.text = "Peek Count = " + (lookCount + 1).ToString();
         }
         else if (lookCount == 2)
         {
-            LookCount.text = "Peek Count = " + (lookCount - 1).ToString();
+            lookCountText.text = "Peek Count = " + (lookCount - 1).ToString();
         }
         else
         {
-            LookCount.text = "You can't peek anymore";
+            lookCountText.text = "You can't peek anymore";
         }
         _isPlayerInSight = IsInSight(playerObject);
         if (_isPlayerInSight)
