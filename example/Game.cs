@@ -103,7 +103,7 @@ public static class Game
         string status = GameObject.Find("TimeText").GetComponent<TextMeshProUGUI>().text
             + " | " + sensor.pointText.text
             + " | " + sensor.lookCountText.text
-            + " | detect " + sensor.detectAtabar.fillAmount.ToString("0.00")
+            + " | detect " + sensor.taggedDetectBar.fillAmount.ToString("0.00")
             + " | peek image " + Shown(sensor.pikabu.enabled)
             + " | answer sheet " + Shown(sensor.fillPanel.enabled)
             + " | watcher " + (Gizmos.color == Color.red ? "sees the player" : "does not see the player")

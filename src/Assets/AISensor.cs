@@ -24,7 +24,7 @@ public class AISensor : MonoBehaviour
     public Image detectBar;
     public Image pikabu;
     public bool isPeeking;
-    public Image detectAtabar;
+    public Image taggedDetectBar;
     public GameObject gameOver;
     public float lookCount;
     public TextMeshProUGUI lookCountText;
@@ -65,7 +65,7 @@ public class AISensor : MonoBehaviour
         scanInterval = 1.0f / scanFrequency;
         pikabu = GameObject.FindGameObjectWithTag("Pikabu").GetComponent<Image>();
         gameMusic = GameObject.FindGameObjectWithTag("GameMusic").GetComponent<AudioSource>();
-        detectAtabar = GameObject.FindGameObjectWithTag("Detect").GetComponent<Image>();
+        taggedDetectBar = GameObject.FindGameObjectWithTag("Detect").GetComponent<Image>();
         gameOver = GameObject.FindGameObjectWithTag("GameOver");
         lookCountText = GameObject.FindGameObjectWithTag("LookCount").GetComponent<TextMeshProUGUI>();
         pointText = GameObject.FindGameObjectWithTag("PointText").GetComponent<TextMeshProUGUI>();
@@ -162,7 +162,7 @@ public class AISensor : MonoBehaviour
     {
             StopFill();
     }
-    if (detectAtabar.fillAmount <= 0.1f)
+    if (taggedDetectBar.fillAmount <= 0.1f)
     {
         
 
