@@ -395,12 +395,12 @@ public class AISensor : MonoBehaviour
         vertices[vert++] = bottomCenter;
 
         float currentAngle = -angle;
-        float devieAngle = (angle * 2) / segments;
+        float deltaAngle = (angle * 2) / segments;
         
         for(int i = 0; i < segments; ++i)
         {
             bottomLeft = Quaternion.Euler(0, currentAngle, 0) * Vector3.forward * distance;
-            bottomRight = Quaternion.Euler(0, currentAngle + devieAngle, 0) * Vector3.forward * distance;
+            bottomRight = Quaternion.Euler(0, currentAngle + deltaAngle, 0) * Vector3.forward * distance;
         
 
         topRight = bottomRight + Vector3.up * height;
@@ -422,7 +422,7 @@ public class AISensor : MonoBehaviour
             vertices[vert++] = bottomRight;
             vertices[vert++] = bottomLeft;
 
-            currentAngle += devieAngle;
+            currentAngle += deltaAngle;
         }
 
         for(int i = 0; i < numVertices; ++i)
