@@ -49,7 +49,7 @@ public class enemyAIPatrol : MonoBehaviour
         destPoint = new Vector3(transform.position.x + moveX, transform.position.y, 
             transform.position.z + moveZ);
         
-        if (Physics.Raycast(destPoint, Vector3.down, Mathf.Infinity, (int)groundLayer))
+        if (Physics.Raycast(destPoint, Vector3.down, Mathf.Infinity, groundLayer))
         {
             walkpointSet = true;
                   
