@@ -173,7 +173,7 @@ public static class Game
         enemy.transform.position = new Vector3(-15, 1, 5);
         enemy.AddComponent<NavMeshAgent>();
         enemyAIPatrol patrol = enemy.AddComponent<enemyAIPatrol>();
-        Set(patrol, "groundLayer", new LayerMask { value = 1 << 6 });
+        Set(patrol, "groundLayer", new LayerMask { value = 1 << ground.layer });
         Set(patrol, "range", 20f);
 
         Timer timer = new GameObject("Timer").AddComponent<Timer>();
